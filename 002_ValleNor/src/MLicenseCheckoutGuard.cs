@@ -1,0 +1,79 @@
+#region Using Directives
+
+using System;
+#endregion
+
+namespace ValleNor
+{
+    #region MLicenseCheckoutGuard Class
+    
+    /// <summary>
+    /// Wraps a native checkout guard and its feedback object, and forwards error details to a
+    /// caller-supplied handler.
+    /// </summary>
+    public class MLicenseCheckoutGuard: IDisposable 
+    {
+        unsafe private CommFeedBack* commFeedback;
+        unsafe private LicenseCheckoutGuard* licenseCheckoutGuard;
+        QUASADEXErrorHandler quasadexErrorHandler = null;
+        #region methods
+        public unsafe void Checkout()
+        {
+            // Valid only before Dispose frees the native guard.
+            licenseCheckoutGuard->Checkout();
+        }
+        /// <summary>
+        /// Does nothing by default. Subclasses override it to react to a failed checkout.
+        /// </summary>
+        public virtual void CheckoutFailureHandler(int errorNum)
+        {
+             
+        }
+
+        #endregion
+
+
+        #region Constructor & Destructor
+
+        /// <summary>
+        /// Native memory is released only on the disposing path, and the handler is dropped so no
+        /// error reaches it afterwards.
+        /// </summary>
+        protected unsafe virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ///dispose managed resources
+                LicenseCheckoutGuard* act = licenseCheckoutGuard;
+                if (act != null)
+                    NativeMethods.Delete(act);
+                NativeMethods.Delete((void*)commFeedback);
+                quasadexErrorHandler = null;
+            }
+
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+        #region Error Handler
+        public void SetErrorHandler(QUASADEXErrorHandler aErrorHandler) 
+        { 
+            quasadexErrorHandler = aErrorHandler;
+        }
+        public void ErrorHandle(string str, int maj, int min, int sys)
+        {
+            // With no handler set, error details are ignored.
+            if (quasadexErrorHandler != null) 
+                quasadexErrorHandler.ErrorHandle(str, maj, min, sys);
+
+        }
+        #endregion 
+
+
+    }
+    #endregion
+}

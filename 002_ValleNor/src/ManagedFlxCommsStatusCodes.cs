@@ -1,0 +1,22 @@
+namespace ValleNor
+{
+    /// <summary>
+    /// The explicit values keep each name tied to a fixed number. Renumbering would change what a
+    /// given integer status means.
+    /// </summary>
+    public enum ManagedFlxCommsStatusCodes
+    {
+        flxCommsStatusError = 0,
+        flxCommsStatusSuccess = 1,
+        flxCommsStatusNotSet = 2,
+        flxCommsStatusCancelledByUser = 3,
+        flxCommsStatusCreatingRequest = 4,
+        flxCommsStatusRequestCreated = 5,
+        flxCommsStatusContextCreated = 6,
+        flxCommsStatusConnected = 7,
+        flxCommsStatusRequestSent = 8,
+        flxCommsStatusPolingForResponse = 9,
+        flxCommsStatusWaitingForResponse = 10,
+        flxCommsStatusDone = 11
+    }
+}

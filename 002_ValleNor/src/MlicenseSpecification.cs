@@ -1,0 +1,42 @@
+#region Using Directives
+using System;
+#endregion
+namespace ValleNor
+{
+    #region MLicenseSpecification Class
+    
+    /// <summary>
+    /// Owns a native license specification. Derived classes can reach the pointer directly.
+    /// </summary>
+    public class MLicenseSpecification : IDisposable
+    {
+        protected unsafe LicenseSpecification* licenseSpecification;
+
+        protected unsafe virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ///dispose managed resources
+                LicenseSpecification* act = licenseSpecification;
+                if (act != null)
+                NativeMethods.Delete(act);
+            }
+
+        }
+
+        /// <summary>
+        /// Must not be called after Dispose, since the native object is then freed.
+        /// </summary>
+        public unsafe int GetNumberOfRecord()
+        {
+            return licenseSpecification->GetNumberOfRecord();
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+    #endregion
+}
