@@ -1494,7 +1494,7 @@ namespace CustomTreeView
 			try
 			{
 				// Sorts the Position values, then adds back for each value the first node with
-				// that Position.
+				// that Position not yet placed.
 				int iChildNodeCount = tnFolder.Nodes.Count;
 				CustomTreeNode[] nodesCollection = new CustomTreeNode[iChildNodeCount];
 				tnFolder.Nodes.CopyTo(nodesCollection,0);
@@ -1514,9 +1514,7 @@ namespace CustomTreeView
 				for(;j<iChildNodeCount;j++)
 				    foreach(CustomTreeNode node in nodesCollection)
 				    {
-					    // If two nodes share a Position, the first one is added twice and the
-					    // other is left out.
-					    if(iPosArray[j] == node.Position)
+					    if(iPosArray[j] == node.Position && !tnFolder.Nodes.Contains(node))
 					    {
 						    tnFolder.Nodes.Add(node);
 						    break;
