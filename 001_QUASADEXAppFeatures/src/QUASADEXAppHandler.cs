@@ -24,12 +24,13 @@ namespace QUASADEXAppFeatures
         public enum FeatureEnum
         {
             NONE    = 0x0000,
-            EM_APP_FLTMGT = 0x0001,  //EM Flt Mgr
             /// <summary>
             /// ALL equals the highest single flag, so loops that shift from 0x01 up to ALL cover
-            /// every real feature. A new flag needs ALL raised to match.
+            /// every real feature. A new flag needs ALL raised to match. Declared before that
+            /// flag, since a value shared by two names formats as the one declared last.
             /// </summary>
             ALL     = 0x0001,
+            EM_APP_FLTMGT = 0x0001,  //EM Flt Mgr
         }
 
         public enum CheckType
@@ -184,10 +185,7 @@ namespace QUASADEXAppFeatures
             if (FeatureList != null) { return; }
             FeatureList = new Dictionary<string, FeatureEnum>();
             FeatureList.Add(FeatureEnum.NONE.ToString("G"), FeatureEnum.NONE);
-            // The strict less-than stops before ALL. Because ALL equals EM_APP_FLTMGT (0x0001),
-            // the loop body never runs and the table holds only NONE. EM_APP_FLTMGT is therefore
-            // not a key here.
-            for (int i = 0x01; i < (int)FeatureEnum.ALL; i <<= 1)
+            for (int i = 0x01; i <= (int)FeatureEnum.ALL; i <<= 1)
             {
                 FeatureEnum current = (FeatureEnum)i;
                 FeatureList.Add(current.ToString("G"), current);
@@ -341,9 +339,8 @@ namespace QUASADEXAppFeatures
             {
                 case FeatureEnum.ALL:
                     List<string> tmplist = new List<string>();
-                    // Unlike SetFeatureList, this loop uses less-than-or-equal, so it includes the
-                    // ALL value itself. With ALL at 0x0001 it yields the single name
-                    // "EM_APP_FLTMGT".
+                    // The loop includes the ALL value itself. With ALL at 0x0001 it yields the
+                    // single name "EM_APP_FLTMGT".
                     for (int i = 0x01; i <= (int)FeatureEnum.ALL; i <<= 1)
                     {
                         tmplist.Add(((FeatureEnum)i).ToString("G"));

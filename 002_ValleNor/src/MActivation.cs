@@ -22,6 +22,15 @@ namespace ValleNor
         QUASADEXErrorHandler quasadexErrorHandler = null;
         #region Constructor & Destructor
 
+        /// <summary>
+        /// Creates the native activation request for count licences of activationId on the
+        /// device deviceId (a return when isReturn), with its feedback object.
+        /// </summary>
+        public unsafe MActivation(string activationId, string deviceId, int count, bool isReturn)
+        {
+            commFeedback = CommFeedBack.Create(this);
+            activation = Activation.Create(activationId, deviceId, count, isReturn, commFeedback);
+        }
 
         /// <summary>
         /// Native objects are freed only when disposing is true. Clearing the handlers stops later

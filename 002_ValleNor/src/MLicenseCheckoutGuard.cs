@@ -36,6 +36,16 @@ namespace ValleNor
         #region Constructor & Destructor
 
         /// <summary>
+        /// Creates the native guard for the given feature and version on a device (null: this
+        /// computer), with its feedback object.
+        /// </summary>
+        public unsafe MLicenseCheckoutGuard(string featureName, string version, string deviceId)
+        {
+            commFeedback = CommFeedBack.Create(this);
+            licenseCheckoutGuard = LicenseCheckoutGuard.Create(featureName, version, deviceId, commFeedback);
+        }
+
+        /// <summary>
         /// Native memory is released only on the disposing path, and the handler is dropped so no
         /// error reaches it afterwards.
         /// </summary>

@@ -12,6 +12,14 @@ namespace ValleNor
     {
         protected unsafe LicenseSpecification* licenseSpecification;
 
+        /// <summary>
+        /// Creates the native specification of the licences trusted storage holds for a device.
+        /// </summary>
+        public unsafe MLicenseSpecification(string deviceId)
+        {
+            licenseSpecification = LicenseSpecification.Create(deviceId);
+        }
+
         protected unsafe virtual void Dispose(bool disposing)
         {
             if (disposing)
