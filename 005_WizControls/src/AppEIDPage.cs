@@ -118,7 +118,7 @@ namespace WizControls
             
             // Only REGISTER is supported; any other action type throws instead of creating a next
             // page.
-            if (this.ActionType == ACTION_TYPE.REGISTER)
+            if (this.ActionType == WizConst.ACTION_TYPE.REGISTER)
             {
                 nextPage = new AppSelectFeaturePage(GetParentWizardForm(), Requests);
             }
@@ -152,7 +152,7 @@ namespace WizControls
             Boolean hide = false; //default
             // Back is hidden when the page was entered to view registrations, because there is no
             // earlier page to return to.
-            if (this.ActionType == ACTION_TYPE.VIEW_REGISTERED)
+            if (this.ActionType == WizConst.ACTION_TYPE.VIEW_REGISTERED)
             {
                 hide = true;
             }

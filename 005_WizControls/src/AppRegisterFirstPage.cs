@@ -78,7 +78,7 @@ namespace WizControls
             this.CAppRegisterInfo.TabIndex = 1;
             this.CAppRegisterInfo.Text = "Register Feature";
 
-            ActionType = ACTION_TYPE.REGISTER;
+            ActionType = WizConst.ACTION_TYPE.REGISTER;
             // 
             // AppRegisterFirstPage
             // 
@@ -86,7 +86,7 @@ namespace WizControls
             this.Controls.Add(this.CAppRegisterInfo);
             this.Controls.Add(this.APP_LBL_REGISTER_INFO);
             this.Name = "AppRegisterFirstPage";
-            PagePurpose = PAGE_PURPOSE.RADIOFEATURE;
+            PagePurpose = WizConst.PAGE_PURPOSE.RADIOFEATURE;
             this.ResumeLayout(false);
             this.PerformLayout();
         }

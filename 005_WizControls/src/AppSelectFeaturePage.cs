@@ -154,9 +154,9 @@ namespace WizControls
             {
                 EID = entitlementId;
 
-                SelriniaLicenseManager.CLicenseManager licenseMgr =
-                    new SelriniaLicenseManager.CLicenseManager();
-                List<SelriniaLicenseManager.CFeatureItem> fResult;
+                SfcLicenseManager.CLicenseManager licenseMgr =
+                    new SfcLicenseManager.CLicenseManager();
+                List<SfcLicenseManager.CFeatureItem> fResult;
                 bool atLeastOneMatched = false;
                 bool exceptionFound = false;
 
@@ -203,7 +203,7 @@ namespace WizControls
 
                     bool unregisterOnceApplied = false;
 
-                    foreach (SelriniaLicenseManager.CFeatureItem fItem in fResult)
+                    foreach (SfcLicenseManager.CFeatureItem fItem in fResult)
                     {
                         // Only products named as a field on CCPTags get a row; any other product
                         // flags the whole result as a mismatch once the loop ends.
@@ -306,8 +306,8 @@ namespace WizControls
             }
             else
             {
-                LinkedList<SelriniaLicenseManager.CFeatureItem> selectedFeatures =
-                    new LinkedList<SelriniaLicenseManager.CFeatureItem>();
+                LinkedList<SfcLicenseManager.CFeatureItem> selectedFeatures =
+                    new LinkedList<SfcLicenseManager.CFeatureItem>();
 
                 foreach (DataGridViewRow selRow in DG_FEATURE_SELECTION.SelectedRows)
                 {
@@ -338,7 +338,7 @@ namespace WizControls
 
                         EnableNextButton();
 
-                        SelriniaLicenseManager.CFeatureItem fItem = new SelriniaLicenseManager.CFeatureItem();
+                        SfcLicenseManager.CFeatureItem fItem = new SfcLicenseManager.CFeatureItem();
 
                         fItem.ActivationId = selAID;
                         fItem.ProductName = selPName;

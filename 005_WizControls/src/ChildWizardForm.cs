@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using resource_handler;
 using form_template;
-using form_template.Classes;
-using configparser;
 
 //unused usings - to keep dependenceis
 using custom_exception;
-using exception_manager;
 using constants;
 using ContextHelp;
 using RegistryAccess;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using resource_handler;
 using custom_exception;
-using registryaccess;
 
 namespace WizControls
 {

@@ -329,18 +329,18 @@ namespace WizControls
         private static Dictionary<ManagedFlxCommsStatusCodes, string> InitStatusConverter(WizPage page)
         {
             Dictionary<ManagedFlxCommsStatusCodes, string> statusCode = new Dictionary<ManagedFlxCommsStatusCodes, string>();
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_ERROR, page.GetResource("flxStatusError"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUC_SUCCESS, page.GetResource("flxStatusSuccess"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_NOT_SET, page.GetResource("flxStatusNotSet"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_CANCELLED_BY_USER, page.GetResource("flxStatusCancelledByUser"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_CREATE_REQUEST, page.GetResource("flxStatusCreatingRequest"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_REQUEST_CREATED, page.GetResource("flxStatusRequestCreated"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_CONTEXT_CREATED, page.GetResource("flxStatusContextCreated"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_CONNECTED, page.GetResource("flxStatusConnected"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_REQUEST_SENT, page.GetResource("flxStatusRequestSent"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_POLLING_FOR_RESPONSE, page.GetResource("flxStatusPolingForResponse"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_WAITING_FOR_RESPONSE, page.GetResource("flxStatusWaitingForResponse"));
-            statusCode.Add(ManagedFlxCommsStatusCodes.STATUS_DONE, page.GetResource("flxStatusDone"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusError, page.GetResource("flxStatusError"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusSuccess, page.GetResource("flxStatusSuccess"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusNotSet, page.GetResource("flxStatusNotSet"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusCancelledByUser, page.GetResource("flxStatusCancelledByUser"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusCreatingRequest, page.GetResource("flxStatusCreatingRequest"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusRequestCreated, page.GetResource("flxStatusRequestCreated"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusContextCreated, page.GetResource("flxStatusContextCreated"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusConnected, page.GetResource("flxStatusConnected"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusRequestSent, page.GetResource("flxStatusRequestSent"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusPolingForResponse, page.GetResource("flxStatusPolingForResponse"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusWaitingForResponse, page.GetResource("flxStatusWaitingForResponse"));
+            statusCode.Add(ManagedFlxCommsStatusCodes.flxCommsStatusDone, page.GetResource("flxStatusDone"));
             return statusCode;
         }
     };

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using custom_exception;
-using sfcadaptor;
 
 namespace WizControls
 {

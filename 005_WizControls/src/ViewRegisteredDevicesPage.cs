@@ -162,15 +162,15 @@ namespace WizControls
             DG_REGISTERED_DEVICES.Columns.Add("SERIAL_NUM", GetResource("SERIAL_NUM"));
             DG_REGISTERED_DEVICES.Columns.Add("PC_NAME", GetResource("PC_NAME"));
 
-            SelriniaLicenseManager.CLicenseManager licenseMgr =
-                new SelriniaLicenseManager.CLicenseManager();
-            List<SelriniaLicenseManager.CLicenseItem> fResult;
+            SfcLicenseManager.CLicenseManager licenseMgr =
+                new SfcLicenseManager.CLicenseManager();
+            List<SfcLicenseManager.CLicenseItem> fResult;
 
             // fResult is used without a null check, so RetrieveLicenseInfo is expected to always
             // give a list back.
             licenseMgr.RetrieveLicenseInfo(this.activationId, out fResult);
 
-            foreach (SelriniaLicenseManager.CLicenseItem fItem in fResult)
+            foreach (SfcLicenseManager.CLicenseItem fItem in fResult)
             {
                 DG_REGISTERED_DEVICES.Rows.Add(
                     fItem.RadioSN,

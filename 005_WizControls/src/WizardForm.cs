@@ -13,8 +13,6 @@ using RegistryAccess;
 using custom_message;
 using custom_exception;
 using ContextHelp;
-using sfccomb;
-using sfcadaptor;
 using System.Resources;
 using form_template;
 
@@ -459,7 +457,7 @@ namespace WizControls
                     if (!(currPage.IsLastPage()))
                     {
                         //generate the next node
-                        WizPage generatedNextPage = currPage.GenerateNextPage(this);
+                        WizPage generatedNextPage = currPage.GenerateNextPage();
                         //if the next node isn't the same as the generated node, delete all pages after the current node
                         if (currNode.Next != null)
                         {

@@ -1,0 +1,15 @@
+namespace SFCResourceIDs
+{
+	/// <summary>
+	/// The error numbers of the feature pages that are not named in CCustomException.HRESULT.
+	/// </summary>
+	public enum SFCRESOURCEIDS : uint
+	{
+		FEATURE_ALREADY_ACTIVATED = 5001,
+		INVALID_PRODUCT_ID_FOUND_WHILE_USING_LICENSE_ITEM = 5002,
+		INVALID_SELECTED_PRODUCT_ID_FOR_RETURN_ERROR = 5003,
+		NO_RETURNABLE_FEATURE_FOUND = 5004,
+		PROCESS_REQUEST_ERROR = 5005,
+		UNSUPPORTED_APP_OPERATION_ERROR = 5006,
+	}
+}
