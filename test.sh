@@ -5,4 +5,4 @@ cd "$(dirname "$0")"
 dotnet build Client.slnx -nologo -v q -clp:ErrorsOnly
 export MONO_IOMAP=all
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-xvfb-run -a -s "-screen 0 1024x768x24" mono "$runner" Tests/bin/Debug/net48/Tests.dll -parallel none -noshadow -xml Tests/bin/results.xml "$@"
+timeout 1800 xvfb-run -a -s "-screen 0 1024x768x24" mono "$runner" Tests/bin/Debug/net48/Tests.dll -parallel none -noshadow -xml Tests/bin/results.xml "$@"
