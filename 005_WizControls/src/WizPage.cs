@@ -35,6 +35,8 @@ namespace WizControls
         {
             this.sourceForm = sourceForm;
             this.pageName = pageName;
+            // A page fills the form's page area.
+            this.Dock = DockStyle.Fill;
         }
 
         #region properties
