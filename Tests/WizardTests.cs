@@ -193,8 +193,7 @@ namespace Tests
 			using (Wizard wizard = new Wizard())
 			{
 				OrderLookup.RecordOrderLine("EID-1", "AID-1", "EM_APP_FLTMGT", 5, 0);
-				EIDPage first = wizard.Start(form => new EIDPage(form, null) { ActionType = WizConst.ACTION_TYPE.VIEW_REGISTERED });
-				wizard.Form.GoToPage("EID_PAGE", false, false);
+				wizard.Start(form => new EIDPage(form, null) { ActionType = WizConst.ACTION_TYPE.VIEW_REGISTERED });
 				Assert.False(wizard.Button("BUTTON_BACK").Visible);
 				wizard.Control<RichTextBox>("EID_ENTER").Text = "EID-1";
 				wizard.Continue();
