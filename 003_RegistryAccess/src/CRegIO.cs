@@ -4,10 +4,9 @@ using Microsoft.Win32;
 namespace RegistryAccess
 {
 	/// <summary>
-	/// Keys are left open, as everywhere in this part: under Mono, closing one handle of a key
-	/// loses the values other open handles of the same key see.
 	/// Reads and writes single registry values. Scope 1 is the machine-wide tree (LocalMachine),
-	/// scope 2 the user's own (CurrentUser).
+	/// scope 2 the user's own (CurrentUser). Keys are left open, as everywhere in this part:
+	/// under Mono, closing one handle of a key loses the values other open handles of it see.
 	/// </summary>
 	public class CRegIO
 	{

@@ -57,24 +57,12 @@ namespace custom_exception
 		{
 			this.errorID = errorID;
 			this.Source = source;
-			this.Location = location;
-			this.OriginalStackTrace = stackTrace;
 		}
 
 		public uint ErrorID
 		{
 			get { return errorID; }
 		}
-
-		/// <summary>
-		/// Class and method that raised the error.
-		/// </summary>
-		public string Location { get; private set; }
-
-		/// <summary>
-		/// The stack at the point the error was created.
-		/// </summary>
-		public string OriginalStackTrace { get; private set; }
 
 		/// <summary>
 		/// True when the exception carries an error number: it is a CCustomException, or its
