@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using custom_exception;
 using Microsoft.Win32;
@@ -166,19 +167,22 @@ namespace Tests
 		{
 			new CRegistryAccess().VerifyUserProfile();
 			CPersistentApplicationSettings settings = new CPersistentApplicationSettings();
-			settings.SetMaximumMRUEntries(3);
-			settings.SetMaximumMRUEntries(9);
 			int max = 0;
 			settings.GetMaximumMRUEntries(ref max);
-			Assert.Equal(3, max);
+			Assert.Equal(4, max);
 
-			foreach (string name in new[] { "a", "b", "c", "d" })
+			foreach (string name in new[] { "/data/a.cps", "b", "c", "d", "e" })
 			{
 				settings.AddToMRUList(name);
 			}
 			ArrayList list = new ArrayList();
 			settings.GetMRUList(list);
-			Assert.Equal(new object[] { "b", "c", "d" }, list.ToArray());
+			Assert.Equal(new object[] { "b", "c", "d", "e" }, list.ToArray());
+
+			settings.SetMaximumMRUEntries(3);
+			settings.SetMaximumMRUEntries(9);
+			settings.GetMaximumMRUEntries(ref max);
+			Assert.Equal(3, max);
 
 			Registry.CurrentUser.OpenSubKey(Installer.ROOT, true).SetValue("MaxEntryMRU", 20);
 			settings.GetMaximumMRUEntries(ref max);
@@ -189,12 +193,13 @@ namespace Tests
 		[Fact]
 		public void Views_BuiltInAndCustomResolveTheirResource()
 		{
-			Registry.CurrentUser.CreateSubKey(Installer.ROOT + @"\Views");
+			new CRegistryAccess().VerifyUserProfile();
 			CPersistentApplicationSettings settings = new CPersistentApplicationSettings();
 			settings.AddCustomView("mine", "unused");
 			ArrayList views = new ArrayList();
 			settings.GetAvailableViews(ref views);
-			Assert.Equal(new object[] { "mine" }, views.ToArray());
+			// Mono's registry gives key names in lower case and in no set order.
+			Assert.Equal(new[] { "basic_view", "expert_view", "mine" }, views.Cast<string>().Select(v => v.ToLowerInvariant()).OrderBy(v => v));
 
 			string name = null, resource = null;
 			settings.SetViewSelection("Expert_View");

@@ -46,6 +46,9 @@ namespace RegistryAccess
 
 				// Load all the subkeys and verify all values
 				VerifyMatrixLanguage();
+
+				// Load all the subkeys and verify all values
+				VerifyMatrixViews();
 				//
 				// 7.1 didn't have a play sound key in the registry.
 				// since users are likely to have the 7.1 entry, we
@@ -114,6 +117,14 @@ namespace RegistryAccess
                 CRegIO.GetRegValue(STR_PATH_MATRIX, "CloneRadioIdentity", out objReadWriteValue, null, 1);
                 CRegIO.SetRegValue(STR_PATH_MATRIX, "CloneRadioIdentity", objReadWriteValue, null, 2);
             }
+
+			//Check value of MaxEntryMRU if not - return default
+			objReadWriteValue = pregkey.GetValue("MaxEntryMRU");
+			if((objReadWriteValue == null) || (objReadWriteValue.ToString() == ""))
+			{
+				CRegIO.GetRegValue(STR_PATH_MATRIX,"MaxEntryMRU",out objReadWriteValue,null,1);
+				CRegIO.SetRegValue(STR_PATH_MATRIX,"MaxEntryMRU",objReadWriteValue,null,2);
+			}
 		}
 
 		internal void VerifyMatrixRecentFileList() 
@@ -157,9 +168,6 @@ namespace RegistryAccess
 			CRegIO.MergeAllSubKeysAndRegValues(STR_PATH_MATRIX, STR_LANGUAGE);
 		}
 
-		/// <summary>
-		/// Not called by VerifyUserProfile, so views are not merged at start.
-		/// </summary>
 		internal void VerifyMatrixViews()
 		{
 			CRegIO.MergeAllSubKeysAndRegValues(STR_PATH_MATRIX, STR_VIEWS);
