@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Windows.Forms;
 using bravitix;
 using CustomTreeView;
@@ -67,6 +68,7 @@ namespace Example
 			tree.Rename += (s, e) => tree.RenameHelper(Folder(e), null);
 			tree.SortByName += (s, e) => tree.SortByNameHelper(Folder(e));
 			tree.SortByType += (s, e) => tree.SortByPropertyHelper(Folder(e));
+			tree.DragDrop += (s, e) => tree.DropHelper(tree.SelectedNodes, (CustomTreeNode)tree.GetNodeAt(tree.PointToClient(new Point(e.X, e.Y))));
 
 			Controls.Add(tree);
 			Controls.Add(toolbar);

@@ -154,6 +154,10 @@ namespace Tests
 			Assert.Same(a, tree.SelectedNode);
 			tree.Key(Keys.C);
 			Assert.Same(c, tree.SelectedNode);
+			b.Text = "";
+			tree.Click(a, MouseButtons.Left);
+			tree.Key(Keys.C);
+			Assert.Same(c, tree.SelectedNode);
 		}
 
 		[Fact]

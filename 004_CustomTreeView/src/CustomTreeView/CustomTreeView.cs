@@ -465,9 +465,8 @@ namespace CustomTreeView
 				{
 					if(tnTemp == null)
 						tnTemp =(CustomTreeNode) TopNode;
-					// Throws on a node with empty Text, since Text[0] is read without a length
-					// check.
-					if(tnTemp.Text[0]==(char)e.KeyValue)
+					// A node renamed to nothing has no first letter and is stepped over.
+					if(tnTemp.Text.Length > 0 && tnTemp.Text[0]==(char)e.KeyValue)
 					{
 						CustomTreeNode tnOldnode = m_tCurrentClickedNode;
 						m_tCurrentClickedNode = tnTemp;
