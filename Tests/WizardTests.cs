@@ -103,6 +103,7 @@ namespace Tests
 				wizard.Control<DataGridView>("DG_FEATURE_SELECTION").Rows[0].Selected = true;
 				wizard.Continue();
 				Assert.Equal("ADD_SERIAL_NUMBER_PAGE", wizard.Page.PageName);
+				Assert.False(wizard.Button("BUTTON_CONTINUE").Enabled);
 
 				RichTextBox serial = wizard.Control<RichTextBox>("RADIO_SERIAL_NUMBER");
 				Button add = wizard.Control<Button>("BUTTON_SERIAL_ADD");

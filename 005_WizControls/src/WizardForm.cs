@@ -596,6 +596,9 @@ namespace WizControls
         {
             if (page != null)
             {
+                // The old page goes first: removing it may still raise its handlers, which set
+                // the buttons.
+                activePanel.Controls.Clear();
                 BUTTON_CONTINUE.Enabled = page.AllowNextClick();
                 BUTTON_CONTINUE.Visible = !page.HideNextButton();
                 BUTTON_BACK.Enabled = page.AllowBackClick();
@@ -611,7 +614,6 @@ namespace WizControls
                 LoadControlText(this, page);
                 RepositionButtons();
 
-                activePanel.Controls.Clear();
                 activePanel.Controls.Add(page);
                 page.Focus();
             }
