@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Windows.Forms;
 using custom_exception;
 
@@ -26,6 +27,8 @@ namespace WizControls
 
         #region memberVariables
         private const string NON_REGION = "NON_REGION";
+        // The size of WizardForm's page area.
+        private static readonly Size PAGE_AREA_SIZE = new Size(461, 286);
         private readonly WizardForm sourceForm;
         private readonly string pageName;
         private readonly Hashtable requests = new Hashtable();
@@ -35,7 +38,9 @@ namespace WizControls
         {
             this.sourceForm = sourceForm;
             this.pageName = pageName;
-            // A page fills the form's page area.
+            // A page fills the form's page area. It has that size before the page adds its
+            // controls, so right-anchored ones keep the width they were designed with.
+            this.Size = PAGE_AREA_SIZE;
             this.Dock = DockStyle.Fill;
         }
 
