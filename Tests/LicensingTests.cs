@@ -58,6 +58,7 @@ namespace Tests
 			Assert.Contains("AID-1", Assert.Single(errors.Seen));
 
 			activation.Dispose();
+			activation.Dispose();
 			Assert.Equal(ManagedFlxCommsStatusCodes.flxCommsStatusNotSet,
 				activation.raise_OnCommunicationStatusChange(ManagedFlxCommsStatusCodes.flxCommsStatusNotSet, ManagedFlxCommsStatusCodes.flxCommsStatusDone));
 		}
@@ -72,10 +73,12 @@ namespace Tests
 				guard.Checkout();
 				Assert.Equal(new[] { LicenseCheckoutGuard.NO_LICENSE }, guard.Failures);
 				Assert.Single(errors.Seen);
+				guard.Dispose();
 			}
 			using (MLicenseSpecification specification = new MLicenseSpecification("SN1"))
 			{
 				Assert.Equal(0, specification.GetNumberOfRecord());
+				specification.Dispose();
 			}
 		}
 

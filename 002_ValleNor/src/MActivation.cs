@@ -45,6 +45,9 @@ namespace ValleNor
                 if (act != null)
                     NativeMethods.Delete(act);
                 NativeMethods.Delete((void*)commFeedback);
+                // Cleared, so a second Dispose frees nothing twice.
+                activation = null;
+                commFeedback = null;
                 statusChanged = null;
                 quasadexErrorHandler = null;
 

@@ -58,6 +58,9 @@ namespace ValleNor
                 if (act != null)
                     NativeMethods.Delete(act);
                 NativeMethods.Delete((void*)commFeedback);
+                // Cleared, so a second Dispose frees nothing twice.
+                licenseCheckoutGuard = null;
+                commFeedback = null;
                 quasadexErrorHandler = null;
             }
 

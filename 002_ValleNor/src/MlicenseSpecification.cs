@@ -28,6 +28,8 @@ namespace ValleNor
                 LicenseSpecification* act = licenseSpecification;
                 if (act != null)
                 NativeMethods.Delete(act);
+                // Cleared, so a second Dispose frees nothing twice.
+                licenseSpecification = null;
             }
 
         }
