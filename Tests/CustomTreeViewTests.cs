@@ -143,6 +143,9 @@ namespace Tests
 		[Fact]
 		public void Keys_MoveTheSelection()
 		{
+			ClickWith(Keys.Control, b);
+			tree.Key(Keys.Down);
+			Assert.Same(c, tree.SelectedNode);
 			tree.Click(a, MouseButtons.Left);
 			tree.Key(Keys.Down);
 			Assert.Same(b, tree.SelectedNode);
@@ -270,6 +273,12 @@ namespace Tests
 			tree.UpdateRenameMenu();
 			Assert.False(tree.RenameCopyMenu.Enabled);
 			Assert.True(tree.RenamePasteMenu.Enabled);
+
+			// The edit box's context menu, with an item added after the listener was hooked.
+			tree.RenameContextMenu.MenuItems.Add("Extra");
+			object listener = typeof(CustomTreeView.CustomTreeView).GetField("renameEditControlListener", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree);
+			Message contextMenu = Message.Create(IntPtr.Zero, 0x007B, IntPtr.Zero, (IntPtr)(-1));
+			listener.GetType().GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(listener, new object[] { contextMenu });
 			b.EndEdit(true);
 		}
 

@@ -452,19 +452,23 @@ namespace CustomTreeView
 				base.OnKeyDown(e);
 				return;
 			}
+			// A first Ctrl or Shift click, or a node the host set, leaves no anchor yet; the arrows
+			// then leave from the current node.
+			if(m_tFirstNode == null)
+				m_tFirstNode = m_tCurrentClickedNode;
 			// KeyValue for letters is the upper case code, so this matches only node text that
 			// begins with an upper case letter equal to the key.
 			if(!e.Control && e.KeyValue >=(int)Keys.A &&	e.KeyValue <= (int)Keys.Z)
 			{
-				// The search starts below the current node and wraps to TopNode at the end, so
-				// pressing the same letter again steps to the next match.
+				// The search starts below the current node and wraps to the first node at the end,
+				// so pressing the same letter again steps to the next match.
 				CustomTreeNode tnTemp = (CustomTreeNode)m_tCurrentClickedNode.NextVisibleNode;
-				// Bounded by VisibleCount, so at most that many nodes are tried and the loop
-				// cannot spin forever.
-				for(int i=0;i<this.VisibleCount;i++)
+				// Bounded by the number of nodes, so every expanded node can be reached and the
+				// loop cannot spin forever.
+				for(int i=0;i<this.GetNodeCount(true);i++)
 				{
 					if(tnTemp == null)
-						tnTemp =(CustomTreeNode) TopNode;
+						tnTemp =(CustomTreeNode) Nodes[0];
 					// A node renamed to nothing has no first letter and is stepped over.
 					if(tnTemp.Text.Length > 0 && tnTemp.Text[0]==(char)e.KeyValue)
 					{
@@ -661,7 +665,7 @@ namespace CustomTreeView
 		/// <param name="e">The EventArgs Object that contains event data.</param>
 		protected override void OnLostFocus(EventArgs e)
 		{
-			// Base OnLostFocus is not called, so LostFocus handlers on this control do not run.
+			base.OnLostFocus(e);
 			graySelectedNodes();
 		}
 
@@ -694,8 +698,7 @@ namespace CustomTreeView
 		/// <param name="e">The EventArgs Object that contains event data.</param>
 		protected override void OnGotFocus(EventArgs e)
 		{
-			// Base OnGotFocus is not called on either path, so GotFocus handlers on this control
-			// do not run.
+			base.OnGotFocus(e);
 			if (this.m_tCollectionOfNodes == null || this.m_tCollectionOfNodes.Count == 0)
 				return;
 			this.BeginUpdate();
@@ -1820,8 +1823,8 @@ namespace CustomTreeView
 		///<returns>The current node</returns>
 		protected CustomTreeNode ScrollTreeNode(int x, int y)
 		{
-			// loop through all visible nodes 
-			CustomTreeNode n = m_tCurrentClickedNode; 
+			// loop through all visible nodes, from the top one while no node was clicked
+			CustomTreeNode n = (m_tCurrentClickedNode != null) ? m_tCurrentClickedNode : (CustomTreeNode)TopNode; 
 
 			// position in client coords
 			Point pt = new Point(x,y);

@@ -28,8 +28,8 @@ namespace CustomTreeView
 		public RenameEditControlListener(CustomTreeView parent) 
 		{
 			this.parent = parent;
-			// Menu IDs are read once here, so items added to the rename menu later have no
-			// matching ID and are never drawn or clicked.
+			// Menu IDs are read here and again each time the menu is shown, so items added to the
+			// rename menu later are drawn and clicked too.
 			menuIDs = new ArrayList(this.parent.RenameContextMenu.MenuItems.Count);
 			GetMenuItemID();
 		}
@@ -203,6 +203,8 @@ namespace CustomTreeView
 			
 			//update all OwnerDraw MenuItems
 			parent.UpdateRenameMenu();
+			menuIDs.Clear();
+			GetMenuItemID();
 
 			//show and track context menu
 			tmp = Win32.TrackPopupMenuEx(this.parent.RenameContextMenu.Handle, (uint)Win32.TPM_TOPALIGN | (uint)Win32.TPM_LEFTALIGN | (uint)Win32.TPM_RETURNCMD, 
