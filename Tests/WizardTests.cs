@@ -140,15 +140,19 @@ namespace Tests
 				serial.Text = "123ABC0004";
 				Assert.Equal((uint)CCustomException.HRESULT.T32_EXCEED_RADIOALLOWED, Assert.Throws<CCustomException>(() => add.PerformClick()).ErrorID);
 
-				// The view-registered window lists no device: none is registered here.
+				// The view-registered window lists no device: none is registered here. Its page
+				// belongs to that window, not to the wizard.
 				int registered = -1;
+				bool ownPage = false;
 				wizard.WhenModal(view =>
 				{
 					registered = ((DataGridView)view.Controls.Find("DG_REGISTERED_DEVICES", true)[0]).Rows.Count;
+					ownPage = ((WizPage)view.Controls["activePanel"].Controls[0]).GetParentWizardForm() == view;
 					((Button)view.Controls["BUTTON_CANCEL"]).PerformClick();
 				});
 				wizard.Control<Button>("BUTTON_VIEW_REGISTER").PerformClick();
 				Assert.Equal(0, registered);
+				Assert.True(ownPage);
 
 				Assert.Equal((uint)CCustomException.HRESULT.CP_E_UNAUTHORIZED, wizard.ContinueFails());
 				Assert.Equal("EID_PAGE", wizard.Page.PageName);

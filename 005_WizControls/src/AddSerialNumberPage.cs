@@ -377,11 +377,12 @@ namespace WizControls
             try
             {
                 WizardForm viewForm = GetParentWizardForm().GetNewWizardForm();
-                ViewRegisteredDevicesPage viewDevPage = new ViewRegisteredDevicesPage(GetParentWizardForm(), AID);
+                ViewRegisteredDevicesPage viewDevPage = new ViewRegisteredDevicesPage(viewForm, AID);
                 viewDevPage.ProcessRequest(null);
                 viewForm.Owner = this.ParentForm;
                 viewForm.SetFirstPage(viewDevPage);
                 viewForm.ShowDialog();
+                viewForm.Dispose();
             }
             finally { SetCursorToDefault(); }
         }
@@ -399,6 +400,7 @@ namespace WizControls
                 readForm.Owner = this.ParentForm;
                 readForm.SetFirstPage(readPage);
                 readForm.ShowDialog();
+                readForm.Dispose();
             }
             finally { SetCursorToDefault(); }
         }

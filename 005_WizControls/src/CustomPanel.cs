@@ -94,6 +94,8 @@ namespace WizControls
             Bitmap bitmap = new Bitmap(this.Width, this.Height);
             Graphics formGraphics = Graphics.FromImage(bitmap);
             formGraphics.FillRectangle(brushform, new Rectangle(0, 0, this.Width, this.Height));            
+            formGraphics.Dispose();
+            brushform.Dispose();
             this.BackgroundImage = bitmap;
             this.BackgroundImageLayout = ImageLayout.Stretch;
         }

@@ -140,8 +140,9 @@ namespace WizControls
             //Filter item list and fill display list.
             GetDisplayList(licItems, featItems);
 
-            //populate the feature list
-            foreach (CLicenseItem item in displayItems)
+            //populate the feature list, cleared first so processing the page again adds no rows twice
+            LV_FEATURE_SELECTION.Items.Clear();
+            foreach (CLicenseItem item in displayItems.ToArray())
             {
                 // Each product ID must match a field name on CCPTags; if any item has no match,
                 // the page throws once the whole list has been scanned.
@@ -154,10 +155,13 @@ namespace WizControls
                 {
                     //This is just for implementing application feature as MDM is not using front panel ID and referring to file name.
                     String tag = GetNonRegionFeatureID(item.ProductID);
-                    // List rows are added in displayItems order, but items with another region's
-                    // prefix are skipped, so a row index matches displayItems only while no such
-                    // item comes before it.
                     LV_FEATURE_SELECTION.Items.Add(GetResource(tag));
+                }
+                else
+                {
+                    // An item with another region's prefix gets no row, so it leaves displayItems
+                    // too and a row index stays the index of its item.
+                    displayItems.Remove(item);
                 }
             }
 
