@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using custom_exception;
@@ -71,9 +70,10 @@ namespace Tests
 
 			string path = null;
 			settings.GetGUIResourceFile("en", ref path);
-			Assert.Equal(Directory.GetCurrentDirectory() + @"\gui\en.txt", path);
+			// The runner's own folder, not the working directory.
+			Assert.Equal(Application.StartupPath + @"\gui\en.txt", path);
 			settings.GetHelpFile("en", ref path);
-			Assert.Equal(Directory.GetCurrentDirectory() + @"\help\en.chm", path);
+			Assert.Equal(Application.StartupPath + @"\help\en.chm", path);
 			settings.GetXMLHelpFile("en", ref path);
 			Assert.Equal(@"D:\help\en.xml", path);
 			bool rightToLeft = true;
@@ -204,11 +204,11 @@ namespace Tests
 			string name = null, resource = null;
 			settings.SetViewSelection("Expert_View");
 			settings.GetViewSelection(ref name, ref resource);
-			Assert.Equal(Directory.GetCurrentDirectory() + @"\views\expert.lmx", resource);
+			Assert.Equal(Application.StartupPath + @"\views\expert.lmx", resource);
 			settings.SetViewSelection("mine");
 			settings.GetViewSelection(ref name, ref resource);
 			Assert.Equal("mine", name);
-			Assert.Equal(Directory.GetCurrentDirectory() + @"\views\mine.lmx", resource);
+			Assert.Equal(Application.StartupPath + @"\views\mine.lmx", resource);
 		}
 	}
 }

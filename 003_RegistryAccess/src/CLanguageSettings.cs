@@ -25,8 +25,8 @@ namespace RegistryAccess
 
 				// Verifies if file path uses local path.
 				string strInstallPath = "";
-				// The install path is the process's current directory, so the result depends on
-				// where the program was started from.
+				// The install path is the executable's folder, wherever the program was started
+				// from.
 				CPersistentApplicationSettings objPAS = new CPersistentApplicationSettings();
 				objPAS.GetInstallPath(ref strInstallPath);
 				// A value starting with ".\" is relative; dropping only the dot keeps the
@@ -157,6 +157,7 @@ namespace RegistryAccess
 				RegistryKey objLanguageKey = 
 					Registry.LocalMachine.OpenSubKey(@"Software\Pritatro\BEACON CPS\Language");
 				string [] arrLangIDChoices = objLanguageKey.GetSubKeyNames();
+				objLanguageKey.Close();
 				foreach(string strLangID in arrLangIDChoices)
 				{
 					alLanguagesID.Add(strLangID);
@@ -166,6 +167,7 @@ namespace RegistryAccess
 					// A language subkey without DisplayName adds null, which keeps the two lists
 					// the same length.
 					alLanguageName.Add(objLanguageKey.GetValue("DisplayName"));
+					objLanguageKey.Close();
 				}
 				uiStatus = 0;
 			}

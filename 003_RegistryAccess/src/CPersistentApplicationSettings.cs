@@ -100,9 +100,8 @@ namespace RegistryAccess
 
 		public void GetInstallPath(ref string strInstallPath)
 		{
-			// This is the working directory, not the executable's folder, so it changes if the
-			// process changes directory.
-			strInstallPath = Directory.GetCurrentDirectory();
+			// The executable's folder, which stays the same when the working directory changes.
+			strInstallPath = Application.StartupPath;
 		}
         
 		public void SetCOM(string COM)
@@ -351,6 +350,7 @@ namespace RegistryAccess
 				}
 				// A zero count gives index -1, writing a value named "File-1".
 				objMRUKey.SetValue("File" + (s_iCurrMRUNum-1), strFileName);
+				objMRUKey.Close();
 			}
 			catch(System.NullReferenceException)
 			{
@@ -398,6 +398,7 @@ namespace RegistryAccess
 							arrFileNameList.Add(strTemp);
 					}
 				}
+				objMRUKey.Close();
 				uiStatus = 0;
 			}
 			catch(System.NullReferenceException)
@@ -430,7 +431,8 @@ namespace RegistryAccess
 					Registry.CurrentUser.OpenSubKey(@"Software\Pritatro\BEACON CPS\Views",true);
 				// CreateSubKey opens an existing view key, so adding a view twice leaves one
 				// entry.
-				objViewKey.CreateSubKey(strViewName);
+				objViewKey.CreateSubKey(strViewName).Close();
+				objViewKey.Close();
 			}
 			catch(System.Exception exc)
 			{
@@ -476,6 +478,7 @@ namespace RegistryAccess
 				{
 					alAvailableViews.Add(strView);
 				}
+				objViewKey.Close();
 				uiStatus = 0;
 			}
 			catch(System.NullReferenceException)

@@ -5,8 +5,8 @@ namespace RegistryAccess
 {
 	/// <summary>
 	/// Reads and writes single registry values. Scope 1 is the machine-wide tree (LocalMachine),
-	/// scope 2 the user's own (CurrentUser). Keys are left open, as everywhere in this part:
-	/// under Mono, closing one handle of a key loses the values other open handles of it see.
+	/// scope 2 the user's own (CurrentUser). Keys are left open here: under Mono, closing one
+	/// handle of a key loses the values other open handles of it see.
 	/// </summary>
 	public class CRegIO
 	{

@@ -33,7 +33,7 @@ namespace RegistryAccess
 			try
 			{
 				// First check if subkey exists and if not, create it.
-				Registry.CurrentUser.CreateSubKey(STR_PATH_MATRIX);
+				Registry.CurrentUser.CreateSubKey(STR_PATH_MATRIX).Close();
 
 				// Top level Matrix key
 				VerifyMatrixProfile();
@@ -125,6 +125,7 @@ namespace RegistryAccess
 				CRegIO.GetRegValue(STR_PATH_MATRIX,"MaxEntryMRU",out objReadWriteValue,null,1);
 				CRegIO.SetRegValue(STR_PATH_MATRIX,"MaxEntryMRU",objReadWriteValue,null,2);
 			}
+			pregkey.Close();
 		}
 
 		internal void VerifyMatrixRecentFileList() 
@@ -156,6 +157,7 @@ namespace RegistryAccess
 					pregkey.SetValue("File" + i,String.Empty);
 				}
 			}
+			pregkey.Close();
 		}
 
 		internal void VerifyMatrixSettings()
@@ -194,6 +196,7 @@ namespace RegistryAccess
 				CRegIO.GetRegValue(STR_PATH_MATRIX,"PlaySound",out objReadWriteValue,null,1);
 				CRegIO.SetRegValue(STR_PATH_MATRIX,"PlaySound",objReadWriteValue,null,2);
 			}
+			pregkey.Close();
 		}
 
 
