@@ -106,83 +106,80 @@ namespace WizControls
             this.DG_FEATURE_SELECTION.Columns.Add("FEATURE_NAME", base.GetResource("FEATURE_NAME"));
 
             // Get list of activations
-            CLicenseManager ATurm = new CLicenseManager();
-            List<CLicenseItem> iTms;
-            string RgCd = GetRegionCode();
-            bool UnknwnPrdIDPrsnt = false;
+            CLicenseManager licenseManager = new CLicenseManager();
+            List<CLicenseItem> licenseItems;
+            string regionCode = GetRegionCode();
+            bool unknownProductIDPresent = false;
 
-            ATurm.QueryTrusted(RSN, out iTms);
+            licenseManager.QueryTrusted(RSN, out licenseItems);
 
             // Unrecognized items are skipped here and reported only after the loop, so every
             // recognized feature is still added first.
-            foreach (CLicenseItem itM in iTms)
+            foreach (CLicenseItem licenseItem in licenseItems)
             {
                 // Check If the Product ID Is Unrecognized
-                FieldInfo enA = typeof(CCPTags).GetField(itM.ProductID);
-                if (enA == null)
+                FieldInfo tagField = typeof(CCPTags).GetField(licenseItem.ProductID);
+                if (tagField == null)
                 {
-                    UnknwnPrdIDPrsnt = true;
+                    unknownProductIDPresent = true;
                     continue;
                 }
 
                 // With region code "XX", "XX_FOO" and "BANDIT_FOO" are listed and "YY_FOO" is
                 // silently left out. This prefix rule is checked again in ForwardRequest.
-                if (itM.ProductID.StartsWith(RgCd + "_", StringComparison.Ordinal) ||
-                    itM.ProductID.StartsWith("Bandit".ToUpperInvariant() + "_", StringComparison.Ordinal))
+                if (licenseItem.ProductID.StartsWith(regionCode + "_", StringComparison.Ordinal) ||
+                    licenseItem.ProductID.StartsWith("Bandit".ToUpperInvariant() + "_", StringComparison.Ordinal))
                 {
-                    string ONatPrdCd = this.GetNonRegionFeatureID(itM.ProductID);
+                    string nonRegionFeatureID = this.GetNonRegionFeatureID(licenseItem.ProductID);
 
-                    string ProductName = this.GetResource(ONatPrdCd);
+                    string ProductName = this.GetResource(nonRegionFeatureID);
 
                     // One row per ProductID. When several activations share a ProductID, only the
                     // first one's ActivationID is kept.
-                    if (!this.FeatureExists(itM.ProductID))
+                    if (!this.FeatureExists(licenseItem.ProductID))
                     {
-                        this.DG_FEATURE_SELECTION.Rows.Add(new string[] { itM.ActivationId, itM.ProductID, ProductName });
+                        this.DG_FEATURE_SELECTION.Rows.Add(new string[] { licenseItem.ActivationId, licenseItem.ProductID, ProductName });
                     }
                 }
             }
 
             // An unknown tag takes precedence over the empty-list error below.
-            if (UnknwnPrdIDPrsnt)
+            if (unknownProductIDPresent)
             {
-                custom_exception.CCustomException Xcptn;
-                Xcptn = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_UNHANDLED_TAG,
+                CCustomException exception = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_UNHANDLED_TAG,
                                                                 this.GetType().ToString(), "ProcessRequest",
                                                                 Environment.StackTrace);
-                throw Xcptn;
+                throw exception;
             }
 
             // Reached when nothing in the list matched the region and Bandit prefixes.
             if (this.DG_FEATURE_SELECTION.Rows.Count <= 0)
             {
-                CCustomException eX;
-                eX = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_NO_QUALIFIED_LICENSE,
+                CCustomException exception = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_NO_QUALIFIED_LICENSE,
                                                                 this.GetType().ToString(), "ProcessRQ",
                                                                 Environment.StackTrace);
-                throw eX;
+                throw exception;
             }
         }
 
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
         public override void ForwardRequest()
         {
-            string RegionCode = this.GetRegionCode();
+            string regionCode = this.GetRegionCode();
             MakeRequest("RadioSN", RSN);
             MakeRequest("IP_ADDRESS", IP);
 
             // Every selected ProductID is checked against the prefix rule again. One mismatch
             // throws, after the serial and IP requests have already been made.
-            foreach (var v in dictFeature.Values)
+            foreach (string productID in dictFeature.Values)
             {
-                if (!(v.StartsWith(RegionCode + "_", StringComparison.Ordinal) ||
-                      v.StartsWith("Bandit".ToUpperInvariant() + "_", StringComparison.Ordinal)))
+                if (!(productID.StartsWith(regionCode + "_", StringComparison.Ordinal) ||
+                      productID.StartsWith("Bandit".ToUpperInvariant() + "_", StringComparison.Ordinal)))
                 {
-                    CCustomException Ex;
-                    Ex = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_UNAUTHORIZED,
+                    CCustomException exception = ExceptionHandler.CreateException(CCustomException.HRESULT.CP_E_UNAUTHORIZED,
                                                                     this.GetType().ToString(), "ForwardRequest",
                                                                     Environment.StackTrace);
-                    throw Ex;
+                    throw exception;
                 }
             }
 
@@ -201,9 +198,9 @@ namespace WizControls
 
             foreach (DataGridViewRow dgvr in this.DG_FEATURE_SELECTION.SelectedRows)
             {
-                string ActID = dgvr.Cells["ActivationID"].Value.ToString();
-                string PD = dgvr.Cells["ProductID"].Value.ToString();
-                dictFeature.Add(ActID, PD);
+                string activationID = dgvr.Cells["ActivationID"].Value.ToString();
+                string productID = dgvr.Cells["ProductID"].Value.ToString();
+                dictFeature.Add(activationID, productID);
             }
 
             if (DG_FEATURE_SELECTION.SelectedRows.Count <= 0)
@@ -221,17 +218,17 @@ namespace WizControls
         /// </summary>
         private bool FeatureExists(string productIDParam)
         {
-            bool advanceFlag = false;
+            bool exists = false;
 
-            for (int i = 0; !advanceFlag && i < this.DG_FEATURE_SELECTION.Rows.Count; ++i)
+            for (int i = 0; !exists && i < this.DG_FEATURE_SELECTION.Rows.Count; ++i)
             {
                 if (this.DG_FEATURE_SELECTION.Rows[i].Cells["ProductID"].Value.ToString() == productIDParam)
                 {
-                    advanceFlag = true;
+                    exists = true;
                 }
             }
 
-            return advanceFlag;
+            return exists;
         }
 
         #region Component Designer generated code
