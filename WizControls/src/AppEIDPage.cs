@@ -142,9 +142,9 @@ namespace WizControls
 
         public override void ProcessRequest(Hashtable prevRequests)
         {
-            List<String> featureFilerIDList = (List<String>)GetRequest(prevRequests, "FEATURE_FILTER_LIST");
+            List<String> featureFilterList = (List<String>)GetRequest(prevRequests, "FEATURE_FILTER_LIST");
             // Passes the filter list on unchanged, so it reaches the pages after this one.
-            MakeRequest("FEATURE_FILTER_LIST", featureFilerIDList);
+            MakeRequest("FEATURE_FILTER_LIST", featureFilterList);
         }
 
         public override Boolean HideBackButton()

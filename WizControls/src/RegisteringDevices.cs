@@ -16,7 +16,7 @@ namespace WizControls
         private System.Windows.Forms.Label CRegisterProgress;
         private System.Windows.Forms.ProgressBar PG_REGISTRATION;
         private CommunicationStatusChangeHandler statusHandler;
-        private int registeredRSN;
+        private int registeredRSNCount;
         private string activationId;
 
         /// <summary>
@@ -115,14 +115,14 @@ namespace WizControls
 
             // The counter is reset each call so it holds only this run's count of serial numbers
             // already licensed.
-            registeredRSN = 0;
+            registeredRSNCount = 0;
             foreach (string str in RSN)
             {
                 bool found = Find(str, licItems);
                 if (!found)
                     outRSN.Add(str);
                 else
-                    registeredRSN++;
+                    registeredRSNCount++;
             }
         }
 
@@ -169,7 +169,7 @@ namespace WizControls
 
                 // If any serial number was already registered, the user goes back to add serial
                 // numbers, even though the remaining ones were just sent for registration.
-                if (registeredRSN > 0)
+                if (registeredRSNCount > 0)
                 {
                     GoToPage("ADD_SERIAL_NUMBER_PAGE", true);
                     custom_exception.CCustomException ex
@@ -190,10 +190,9 @@ namespace WizControls
             }
             catch(custom_exception.CCustomException ce)
             {
-                int hrNoError = (int)custom_exception.CCustomException.HRESULT.CUSTOM_EID_ERROR_NO_SELECTABLE_FLX_RADIO_SERIAL_NUMBERS_FOUND;
                 // The already-registered error already went to the serial number page, so only
                 // other custom errors redirect to the entitlement page; all are rethrown.
-                if ((uint)hrNoError != ce.ErrorID)
+                if ((uint)custom_exception.CCustomException.HRESULT.CUSTOM_EID_ERROR_NO_SELECTABLE_FLX_RADIO_SERIAL_NUMBERS_FOUND != ce.ErrorID)
                 {
                     GoToPage("EID_PAGE", true);
                 }

@@ -384,7 +384,7 @@ namespace WizControls
                 string activationId = DG_FEATURE_SELECTION.SelectedRows[0].Cells["ActivationID"].Value.ToString();
 
                 string numRadios = DG_FEATURE_SELECTION.SelectedRows[0].Cells["NUMBER_AVAILABLE"].Value.ToString();
-                string numPoint = DG_FEATURE_SELECTION.SelectedRows[0].Cells["NUMBER_ORDERED"].Value.ToString();
+                string numOrdered = DG_FEATURE_SELECTION.SelectedRows[0].Cells["NUMBER_ORDERED"].Value.ToString();
                 int n;
                 try
                 {
@@ -407,7 +407,7 @@ namespace WizControls
 
                     MakeRequest("ActivationID", activationId);
                     MakeRequest("NUMBER_AVAILABLE", n);
-                    MakeRequest("Total_Purchased", numPoint);
+                    MakeRequest("Total_Purchased", numOrdered);
 
                     // The new requests must be forwarded again, so the page is marked as not yet
                     // processed.
