@@ -113,7 +113,7 @@ namespace WizControls
 
             this.Name = PageName;
             //set the max val of progress bar to 11 - we don't care how long they take right now
-            APP_PG_REGISTRATION.Maximum = 11; //for 11 steps
+            APP_PG_REGISTRATION.Maximum = (int)ManagedFlxCommsStatusCodes.flxCommsStatusDone; //for 11 steps
 
             //set communication status changed event handler
             statusHandler = new CommunicationStatusChangeHandler(CommunicationStatusChange);

@@ -29,9 +29,9 @@ namespace WizControls
         {
             InitializeComponent();
             this.Name = PageName;
-            // The bar range is fixed at 11 because the status handler writes the status code's
-            // numeric value straight into Value, which must stay within 0 to 11.
-            PG_REGISTRATION.Maximum = 11;
+            // The bar ends at the last status code, Done (11), because the status handler writes
+            // the status code's numeric value straight into Value, which must stay within 0 to 11.
+            PG_REGISTRATION.Maximum = (int)ManagedFlxCommsStatusCodes.flxCommsStatusDone;
             statusHandler = new CommunicationStatusChangeHandler(CommunicationStatusChange);
             // LoadFirst lets this page process on arrival, since it has no buttons for the user to
             // continue.

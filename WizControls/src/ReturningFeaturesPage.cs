@@ -20,7 +20,7 @@ namespace WizControls
 
             // A status code is written straight into the progress value, so this maximum must be
             // at least the largest status code the adaptor reports.
-            this.PG_RETURN.Maximum = 11;
+            this.PG_RETURN.Maximum = (int)ValleNor.ManagedFlxCommsStatusCodes.flxCommsStatusDone;
             this.statusHandler = new ValleNor.CommunicationStatusChangeHandler(this.CommunicationStatusChange);
             // Setting LoadFirst makes the return start without the user pressing Next, since all
             // navigation buttons are hidden.
