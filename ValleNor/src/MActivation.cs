@@ -41,10 +41,9 @@ namespace ValleNor
             if (disposing)
             {
                 ///dispose managed resources
-                Activation* act = activation;
-                if (act != null)
-                    NativeMethods.Delete(act);
-                NativeMethods.Delete((void*)commFeedback);
+                if (activation != null)
+                    NativeMethods.Delete(activation);
+                NativeMethods.Delete(commFeedback);
                 // Cleared, so a second Dispose frees nothing twice.
                 activation = null;
                 commFeedback = null;

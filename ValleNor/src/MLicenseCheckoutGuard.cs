@@ -54,10 +54,9 @@ namespace ValleNor
             if (disposing)
             {
                 ///dispose managed resources
-                LicenseCheckoutGuard* act = licenseCheckoutGuard;
-                if (act != null)
-                    NativeMethods.Delete(act);
-                NativeMethods.Delete((void*)commFeedback);
+                if (licenseCheckoutGuard != null)
+                    NativeMethods.Delete(licenseCheckoutGuard);
+                NativeMethods.Delete(commFeedback);
                 // Cleared, so a second Dispose frees nothing twice.
                 licenseCheckoutGuard = null;
                 commFeedback = null;

@@ -25,9 +25,8 @@ namespace ValleNor
             if (disposing)
             {
                 ///dispose managed resources
-                LicenseSpecification* act = licenseSpecification;
-                if (act != null)
-                NativeMethods.Delete(act);
+                if (licenseSpecification != null)
+                NativeMethods.Delete(licenseSpecification);
                 // Cleared, so a second Dispose frees nothing twice.
                 licenseSpecification = null;
             }
