@@ -591,7 +591,7 @@ namespace QUASADEXAppFeatures
             {
                 if (errorID > 0 && PromptWarningHandler != null)
                 {
-                    PromptWarningHandler((int)errorID);
+                    PromptWarningHandler(errorID);
                 }
                 return;
             }
@@ -611,14 +611,13 @@ namespace QUASADEXAppFeatures
             }
             if(errorID > 0)
             {
-                CCustomException CustomException;
-                CustomException = new
+                CCustomException customException = new
                     CCustomException((uint)errorID, "Codeplug Services",
                         this.GetType().ToString() + ", PromptMessage",
-                        Environment.StackTrace.ToString());
+                        Environment.StackTrace);
                 // Throws to the caller instead of returning. This happens only for mapped
                 // operations, which is currently WRITE.
-                throw CustomException;
+                throw customException;
             }
         }
     }
