@@ -229,7 +229,7 @@ namespace CustomTreeView
 				// The style bit goes into CreateParams, so it applies only when the window handle
 				// is created.
 				if (this.Mirrored)
-					cp.ExStyle |= (int)WS_EX_LAYOUTRTL;
+					cp.ExStyle |= WS_EX_LAYOUTRTL;
 
 				return cp;
 			}

@@ -194,10 +194,8 @@ namespace CustomTreeView
 			else 
 			{
 				// context menu was invoked by the mouse --> show it at the mouse position
-				IntPtr tmpPtr = m.LParam;
-				
 				// Screen coordinates packed into lParam, low word x and high word y.
-				x = Win32.LoWord(tmpPtr.ToInt32());
+				x = Win32.LoWord(m.LParam.ToInt32());
 				y = Win32.HiWord(m.LParam.ToInt32());
 			}
 			
